@@ -1,0 +1,67 @@
+using UnityEngine;
+using System.Collections;
+
+namespace Selsalin
+{
+	/// <summary>
+	/// Turns the car's wheels by its speed while it rides, and shows its water effects.
+	/// </summary>
+	public class CarController
+	{
+		private const string cCarRearWheelsTransformName = "RearWheels";
+		private const string cCarFrontWheelsTransformName = "FrontWheels";
+		private const float cWheelDegreesPerUnit = 60f;
+
+		private ICommonUIData				mUIData;
+		private MainSoundController			mMainSoundController;
+		private GameObject					mCar;
+		private float						mSpeed;
+
+		public bool CanUpdateSpeed { get; set; }
+
+		public CarController( ICommonUIData uiData, MainSoundController mainSoundController, GameObject car ) {
+
+			mUIData = uiData;
+			mMainSoundController = mainSoundController;
+			mCar = car;
+		}
+
+		/// <summary>
+		/// Runs once a frame until CanUpdateSpeed is cleared.
+		/// </summary>
+		public void UpdateCar() {
+
+			AppRoot.Instance.StartCoroutine (UpdateSpeed ());
+		}
+
+		public void SetStartParameters() {
+
+			mSpeed = 0;
+			ActivateUnderWaterEffect (false);
+		}
+
+		public void ActivateUnderWaterEffect( bool activate ) {
+
+			mUIData.CommonUIData.mUnderWaterEffect.SetActive (activate);
+		}
+
+		public void InstantiateWaterSplash() {
+
+			UnityEngine.Object.Instantiate (mUIData.CommonUIData.mWaterSplashPrefab, mCar.transform.position, Quaternion.identity);
+		}
+
+		private IEnumerator UpdateSpeed() {
+
+			Vector3 lastPosition = mCar.transform.position;
+			while (CanUpdateSpeed) {
+				// The speed is the distance moved since the last frame, in units a second.
+				mSpeed = Vector3.Distance (mCar.transform.position, lastPosition) / Time.deltaTime;
+				lastPosition = mCar.transform.position;
+				mCar.transform.Find (cCarFrontWheelsTransformName).Rotate (Vector3.right, mSpeed * Time.deltaTime * cWheelDegreesPerUnit);
+				mCar.transform.Find (cCarRearWheelsTransformName).Rotate (Vector3.right, mSpeed * Time.deltaTime * cWheelDegreesPerUnit);
+				mMainSoundController.PlayRideSound ();
+				yield return null;
+			}
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace Selsalin
+{
+	/// <summary>
+	/// Base of the controllers that a state registers; StateBase passes on its events.
+	/// </summary>
+	public class ControllerBase
+	{
+		public virtual void Initialize() {
+		}
+
+		public virtual void Deinitialize() {
+		}
+
+		public virtual void Update() {
+		}
+
+		public virtual void OnGUI() {
+		}
+
+		public virtual void OnTriggerEnter(GameObject go, Collider other) {
+		}
+	}
+}
