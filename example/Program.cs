@@ -142,9 +142,24 @@ public static class Program
 
 	public static void Main()
 	{
-		BuildScenes();
+		CommonUIData ui = BuildScenes();
 		// The splash, then the main scene, whose level choice opens 2 s after GameState starts.
 		Run(11.2f);
+		// A brief look at the second button, then three steady seconds at the first.
+		Run(1f, ui.mLevel_1_Button.transform);
+		Run(3.2f, ui.mLevel_0_Button.transform);
+		// The countdown; the ride then passes a fruit, a second fruit and a can beside the rail.
+		Run(4.2f);
+		Run(3.7f);
+		Run(1f, ui.mFruitsParent[0].Find("Fruits_0_0"));
+		Run(1.9f);
+		Run(0.2f, ui.mFruitsParent[0].Find("Fruits_0_1"));
+		Run(2.9f);
+		Run(1f, ui.mCansParent[0].Find("Cans_0_0"));
+		// The end screen, then back to the level choice.
+		Run(8f);
+		Input.Press(KeyCode.Space);
+		Run(1f);
 	}
 
 	private static T[] Levels<T>(Func<int, T> make)

@@ -27,6 +27,14 @@ namespace UnityEngine
 			return clone;
 		}
 
+		/// <summary>
+		/// The components of that type on the active objects, one an object.
+		/// </summary>
+		public static T[] FindObjectsOfType<T>() where T : Component
+		{
+			return GameObject.sAll.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<T>()).Where(component => component != null).ToArray();
+		}
+
 		public static void Destroy(Object obj)
 		{
 			GameObject go = obj as GameObject;
