@@ -102,6 +102,17 @@ public static class Program
 		water.tag = "Water";
 		water.AddComponent<SphereCollider>().radius = 5;
 		water.AddComponent<WaterLevelManager>();
+		water.AddComponent<MeshRenderer>();
+		water.AddComponent<oceanScript>();
+
+		Make("Clouds", new Vector3(0, 80, 0), null).AddComponent<SurroundClouds>();
+		Make("Fish", new Vector3(100, 10, 100), null).AddComponent<FishMovements>().maxDist = 5;
+		GameObject caustics = Make("Caustics", new Vector3(170, 50, 400), null);
+		caustics.AddComponent<Projector>();
+		AnimatedProjector projector = caustics.AddComponent<AnimatedProjector>();
+		projector.frames = new[] { 0, 1, 2 }.Select(i => new Texture2D { name = "Caustics_" + i }).ToArray();
+		projector.fps = 4;
+		ui.mGUICanvas.AddComponent<ButtonInput>();
 
 		Load(new GameObject("SceneUIData").AddComponent<SceneUIData>(), "_commonUIData", ui);
 		sUIData = ui;
@@ -159,6 +170,10 @@ public static class Program
 		// The end screen, then back to the level choice.
 		Run(8f);
 		Input.Press(KeyCode.Space);
+		Run(1f);
+		// A press on the GUI canvas and a bump against the fish, as the engine would send them.
+		ui.mGUICanvas.SendMessage("OnUIAction", ui.mLevel_0_Button);
+		GameObject.Find("Fish").SendMessage("OnCollisionEnter", new Collision { contacts = new[] { new ContactPoint { normal = Vector3.right } } });
 		Run(1f);
 	}
 

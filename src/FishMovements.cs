@@ -34,7 +34,7 @@ public class FishMovements : MonoBehaviour {
 			// The last contact sets the target.
 			foreach (ContactPoint contact in collision.contacts) {
 				
-				rndShift = maxDist * contact.normal;
+				rndShift = startingPoint + maxDist * contact.normal;
 				rndShift.y = startingPoint.y;
 			}
 	}
