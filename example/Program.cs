@@ -33,7 +33,8 @@ public static class Program
 		Load(view, "_splash5DQuads", Make("5DQuads", Vector3.zero, splashRoot).transform);
 		Load(view, "_splashSelsalinQuads", Make("SelsalinQuads", Vector3.zero, splashRoot).transform);
 
-		// The car faces -z; the items lie 20 units beside its path, out of view while looking ahead.
+		// The car, "God", is what the player rides with; it faces -z, and the items lie 20 units
+		// beside its path, out of view while looking ahead.
 		Vector3 start = new Vector3(170, 31.65f, 445);
 		Vector3 eye = start + Vector3.up;
 		CommonUIData ui = new CommonUIData();

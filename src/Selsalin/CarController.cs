@@ -15,6 +15,8 @@ namespace Selsalin
 		private ICommonUIData				mUIData;
 		private MainSoundController			mMainSoundController;
 		private GameObject					mCar;
+		private Transform					mFrontWheels;
+		private Transform					mRearWheels;
 		private float						mSpeed;
 
 		public bool CanUpdateSpeed { get; set; }
@@ -24,6 +26,8 @@ namespace Selsalin
 			mUIData = uiData;
 			mMainSoundController = mainSoundController;
 			mCar = car;
+			mFrontWheels = car.transform.Find (cCarFrontWheelsTransformName);
+			mRearWheels = car.transform.Find (cCarRearWheelsTransformName);
 		}
 
 		/// <summary>
@@ -57,8 +61,8 @@ namespace Selsalin
 				// The speed is the distance moved since the last frame, in units a second.
 				mSpeed = Vector3.Distance (mCar.transform.position, lastPosition) / Time.deltaTime;
 				lastPosition = mCar.transform.position;
-				mCar.transform.Find (cCarFrontWheelsTransformName).Rotate (Vector3.right, mSpeed * Time.deltaTime * cWheelDegreesPerUnit);
-				mCar.transform.Find (cCarRearWheelsTransformName).Rotate (Vector3.right, mSpeed * Time.deltaTime * cWheelDegreesPerUnit);
+				mFrontWheels.Rotate (Vector3.right, mSpeed * Time.deltaTime * cWheelDegreesPerUnit);
+				mRearWheels.Rotate (Vector3.right, mSpeed * Time.deltaTime * cWheelDegreesPerUnit);
 				mMainSoundController.PlayRideSound ();
 				yield return null;
 			}
