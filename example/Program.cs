@@ -52,33 +52,33 @@ public static class Program
 			rider.AddComponent<TriggerInput>();
 		}
 
-		GameObject[] buttons = Levels(i => Make("Level_" + i + "_Button", new Vector3(160 + 10 * i, 40, 425), null));
+		GameObject[] buttons = MakeThree(i => Make("Level_" + i + "_Button", new Vector3(160 + 10 * i, 40, 425), null));
 		ui.mLevel_0_Button = buttons[0];
 		ui.mLevel_1_Button = buttons[1];
 		ui.mLevel_2_Button = buttons[2];
-		ui.mButtonAnimator = Levels(i => buttons[i].AddComponent<Animator>());
+		ui.mButtonAnimator = MakeThree(i => buttons[i].AddComponent<Animator>());
 		foreach (GameObject button in buttons)
 		{
 			button.AddComponent<SphereCollider>().radius = 2;
 		}
-		ui.mRails = Levels(i => Make("Rail_" + i, start, null));
-		ui.mRailsAnim = Levels(i => Make("RailAnim_" + i, start, null));
+		ui.mRails = MakeThree(i => Make("Rail_" + i, start, null));
+		ui.mRailsAnim = MakeThree(i => Make("RailAnim_" + i, start, null));
 		foreach (GameObject rail in ui.mRailsAnim)
 		{
 			rail.transform.eulerAngles = new Vector3(0, -180, 0);
 			rail.AddComponent<Animation>().length = cRideTime;
 			Make("AutoHolder", start, Make("auto", start, rail));
 		}
-		ui.mFruitsParent = Levels(i => Group("Fruits_" + i, "Fruits", new Vector3(150, eye.y, 385), new Vector3(150, eye.y, 355)));
-		ui.mCansParent = Levels(i => Group("Cans_" + i, "Cans", new Vector3(190, eye.y, 325)));
-		ui.mVFXParent = Levels(i => Group("VFX_" + i, "Untagged", new Vector3(170, eye.y, 385)));
-		ui.mLogosParent = Levels(i => Group("Logos_" + i, "Untagged", new Vector3(170, 50, 300)));
-		ui.mCansParticle = Levels(i => Make("CansParticle_" + i, buttons[i].transform.position, null));
-		ui.mDestroyCollectableParticle = Levels(i => Prefab("CollectParticle_" + i));
-		ui.mEndScreenFruitPrefab = Levels(i => Prefab("EndScreenFruit_" + i));
-		ui.mEndScreenFruitPoints = new[] { 0, 1, 2 }.Select(i => Make("EndScreenPoint_" + i, new Vector3(i, 100, 0), null).transform).ToArray();
-		ui.mCarTextures = Levels(i => new Texture2D { name = "CarTexture_" + i });
-		ui.mEndScreenSprites = Levels(i => new Sprite { name = "EndScreen_" + i });
+		ui.mFruitsParent = MakeThree(i => Group("Fruits_" + i, "Fruits", new Vector3(150, eye.y, 385), new Vector3(150, eye.y, 355)));
+		ui.mCansParent = MakeThree(i => Group("Cans_" + i, "Cans", new Vector3(190, eye.y, 325)));
+		ui.mVFXParent = MakeThree(i => Group("VFX_" + i, "Untagged", new Vector3(170, eye.y, 385)));
+		ui.mLogosParent = MakeThree(i => Group("Logos_" + i, "Untagged", new Vector3(170, 50, 300)));
+		ui.mCansParticle = MakeThree(i => Make("CansParticle_" + i, buttons[i].transform.position, null));
+		ui.mDestroyCollectableParticle = MakeThree(i => Prefab("CollectParticle_" + i));
+		ui.mEndScreenFruitPrefab = MakeThree(i => Prefab("EndScreenFruit_" + i));
+		ui.mEndScreenFruitPoints = MakeThree(i => Make("EndScreenPoint_" + i, new Vector3(i, 100, 0), null).transform);
+		ui.mCarTextures = MakeThree(i => new Texture2D { name = "CarTexture_" + i });
+		ui.mEndScreenSprites = MakeThree(i => new Sprite { name = "EndScreen_" + i });
 		ui.mUnderWaterEffect = Make("UnderWaterEffect", eye, ui.mOVRCamera);
 		ui.mUnderWaterEffect.SetActive(false);
 		ui.mWaterSplashPrefab = Prefab("WaterSplash");
@@ -111,7 +111,7 @@ public static class Program
 		GameObject caustics = Make("Caustics", new Vector3(170, 50, 400), null);
 		caustics.AddComponent<Projector>();
 		AnimatedProjector projector = caustics.AddComponent<AnimatedProjector>();
-		projector.frames = new[] { 0, 1, 2 }.Select(i => new Texture2D { name = "Caustics_" + i }).ToArray();
+		projector.frames = MakeThree(i => new Texture2D { name = "Caustics_" + i });
 		projector.fps = 4;
 		ui.mGUICanvas.AddComponent<ButtonInput>();
 
@@ -178,7 +178,10 @@ public static class Program
 		Run(1f);
 	}
 
-	private static T[] Levels<T>(Func<int, T> make)
+	/// <summary>
+	/// Three of a kind: one a level, or the end screen's points and the caustics' frames.
+	/// </summary>
+	private static T[] MakeThree<T>(Func<int, T> make)
 	{
 		return new[] { 0, 1, 2 }.Select(make).ToArray();
 	}
