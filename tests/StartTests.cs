@@ -7,16 +7,41 @@ using Xunit;
 public class StartTests
 {
 	/// <summary>
-	/// Counts its activations, deactivations and UI actions.
+	/// Counts the trigger events that its state hands on.
+	/// </summary>
+	public class RecordingController : ControllerBase
+	{
+		public int mEnters, mExits;
+
+		public override void OnTriggerEnter(GameObject go, Collider other)
+		{
+			mEnters++;
+		}
+
+		public override void OnTriggerExit(GameObject go, Collider other)
+		{
+			mExits++;
+		}
+	}
+
+	/// <summary>
+	/// Counts its activations, deactivations, updates and UI actions, and registers a controller.
 	/// </summary>
 	public class RecordingState : StateBase
 	{
-		public int mActivations, mDeactivations;
+		public int mActivations, mDeactivations, mUpdates;
 		public GameObject mUiObject;
 		public object mUiParam = "none";
+		public RecordingController mController = new RecordingController();
 
 		public RecordingState(IStateData data) : base(data)
 		{
+			mControllers.Add(mController);
+		}
+
+		public override void Update()
+		{
+			mUpdates++;
 		}
 
 		protected override void OnActivate()
@@ -67,7 +92,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void StateMachineRunsRequestsInTurnAndReactivatesTheCurrentState()
+	public void StateMachineRunsRequestsInTurnAndOnlyTheActiveStateGetsEvents()
 	{
 		Host.Reset();
 		StateMachine machine = new StateMachine(new GameObject("Root").AddComponent<MonoBehaviour>());
@@ -79,6 +104,8 @@ public class StartTests
 		machine.SetState<LoadingState>();
 		machine.SetState<RecordingState>();
 		Assert.Equal(0f, machine.CurrentStateLoadingProgress);
+		machine.Update();
+		Assert.Equal(0, loading.mUpdates);
 		Assert.Equal(0, loading.mActivations);
 		Host.Step(Program.cFrameTime);
 		Assert.Equal(1, loading.mActivations);
@@ -88,5 +115,11 @@ public class StartTests
 		machine.SetState<RecordingState>();
 		Assert.Equal(2, recording.mActivations);
 		Assert.Equal(0, recording.mDeactivations);
+		machine.Update();
+		Assert.Equal(1, recording.mUpdates);
+
+		recording.OnTriggerExit(null, null);
+		Assert.Equal(0, recording.mController.mEnters);
+		Assert.Equal(1, recording.mController.mExits);
 	}
 }

@@ -21,5 +21,8 @@ namespace Selsalin
 
 		public virtual void OnTriggerEnter(GameObject go, Collider other) {
 		}
+
+		public virtual void OnTriggerExit(GameObject go, Collider other) {
+		}
 	}
 }

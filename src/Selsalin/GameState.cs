@@ -535,7 +535,10 @@ namespace Selsalin
 					mWatchTimer[0] = 0;
 					mWatchTimer[1] = 0;
 					mWatchTimer[2] = 0;
-					mAudioSource.Stop();
+					if(!mLevelSelected)
+					{
+						mAudioSource.Stop();
+					}
 				}
 
 

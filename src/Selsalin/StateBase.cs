@@ -125,10 +125,9 @@ namespace Selsalin
 
 		protected virtual void OnTriggerExitControllers(GameObject go, Collider other) {
 
-			// Exit events are passed on through the controllers' OnTriggerEnter.
 			foreach(var controller in mControllers) {
 				
-				controller.OnTriggerEnter(go, other);
+				controller.OnTriggerExit(go, other);
 			}
 		}
 

@@ -135,7 +135,7 @@ namespace Selsalin
 
 		private void UpdateStates()
 		{
-			if( mCurrentState != null )
+			if( mCurrentState != null && mCurrentStateLoading == null )
 			{
 				mCurrentState.Update();
 			}
