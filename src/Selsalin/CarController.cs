@@ -17,7 +17,6 @@ namespace Selsalin
 		private GameObject					mCar;
 		private Transform					mFrontWheels;
 		private Transform					mRearWheels;
-		private float						mSpeed;
 
 		public bool CanUpdateSpeed { get; set; }
 
@@ -40,7 +39,6 @@ namespace Selsalin
 
 		public void SetStartParameters() {
 
-			mSpeed = 0;
 			ActivateUnderWaterEffect (false);
 		}
 
@@ -59,10 +57,10 @@ namespace Selsalin
 			Vector3 lastPosition = mCar.transform.position;
 			while (CanUpdateSpeed) {
 				// The speed is the distance moved since the last frame, in units a second.
-				mSpeed = Vector3.Distance (mCar.transform.position, lastPosition) / Time.deltaTime;
+				float speed = Vector3.Distance (mCar.transform.position, lastPosition) / Time.deltaTime;
 				lastPosition = mCar.transform.position;
-				mFrontWheels.Rotate (Vector3.right, mSpeed * Time.deltaTime * cWheelDegreesPerUnit);
-				mRearWheels.Rotate (Vector3.right, mSpeed * Time.deltaTime * cWheelDegreesPerUnit);
+				mFrontWheels.Rotate (Vector3.right, speed * Time.deltaTime * cWheelDegreesPerUnit);
+				mRearWheels.Rotate (Vector3.right, speed * Time.deltaTime * cWheelDegreesPerUnit);
 				mMainSoundController.PlayRideSound ();
 				yield return null;
 			}
