@@ -289,7 +289,7 @@ namespace Selsalin
 			// and rotation.
 			mUIData.CommonUIData.mCar.transform.parent = mUIData.CommonUIData.mRailsAnim [index].transform.Find (cAutoTransformName + cSlashSymbol + cAutoHolderTransformName);
 			mUIData.CommonUIData.mCar.transform.localPosition = Vector3.zero;
-			mUIData.CommonUIData.mCar.transform.localEulerAngles = new Vector3(0, 0, 0);
+			mUIData.CommonUIData.mCar.transform.localEulerAngles = Vector3.zero;
 
 			mUIData.CommonUIData.mBankOVGCameraLogoImage.gameObject.SetActive (false);
 
@@ -562,21 +562,21 @@ namespace Selsalin
 
 				// About three seconds of steady gaze on one button selects its level. Looking away
 				// resets all timers.
-				if(mWatchTimer[0] > 3)
+				if(mWatchTimer[0] > cTimeToEnableLevel)
 				{
 					SetStartPosition (0);
 					mSelectedLevel = SelectedLevel.Pineapple;
 					mLevelSelected = true;
 
 				}
-				if(mWatchTimer[1] > 3)
+				if(mWatchTimer[1] > cTimeToEnableLevel)
 				{
 					SetStartPosition (1);
 					mSelectedLevel = SelectedLevel.Apple;
 					mLevelSelected = true;
 
 				}
-				if(mWatchTimer[2] > 3)
+				if(mWatchTimer[2] > cTimeToEnableLevel)
 				{
 					SetStartPosition (2);
 					mSelectedLevel = SelectedLevel.Orange;
