@@ -339,12 +339,12 @@ namespace Selsalin
 
 		private bool IsItemInView(Transform collectable)
 		{
-			Vector3 vectorFruitToCamera = mUIData.CommonUIData.mCenterEyeAnchor.transform.forward;
-			Vector3 camera = collectable.transform.position - mUIData.CommonUIData.mCenterEyeAnchor.transform.position;
-			float angle = Vector3.Angle (camera, vectorFruitToCamera);
+			Vector3 eyeForward = mUIData.CommonUIData.mCenterEyeAnchor.transform.forward;
+			Vector3 eyeToCollectable = collectable.transform.position - mUIData.CommonUIData.mCenterEyeAnchor.transform.position;
+			float angle = Vector3.Angle (eyeToCollectable, eyeForward);
 			// The Dot check adds nothing beyond the angle test, because any angle below 90 degrees
 			// already gives a positive dot.
-			bool isInView = angle < cAngleToCollectFruit && Vector3.Dot( camera, vectorFruitToCamera ) > 0;
+			bool isInView = angle < cAngleToCollectFruit && Vector3.Dot( eyeToCollectable, eyeForward ) > 0;
 
 			bool wasDistanceOk = Vector3.Distance (mUIData.CommonUIData.mCenterEyeAnchor.transform.position, collectable.transform.position) < cDistanceToCollect;
 			if(isInView && wasDistanceOk && collectable.gameObject.activeInHierarchy)

@@ -113,10 +113,10 @@ namespace Selsalin
 			// loaded.
 			if (!string.IsNullOrEmpty (mCurrentState.StateSceneName) && Application.loadedLevelName != mCurrentState.StateSceneName)
 			{
-				string curState = mCurrentState.StateSceneName;
+				string sceneName = mCurrentState.StateSceneName;
 
-				Debug.Log ("Loading scene: " + curState);
-				mAOLoadScene = Application.LoadLevelAsync( curState );
+				Debug.Log ("Loading scene: " + sceneName);
+				mAOLoadScene = Application.LoadLevelAsync( sceneName );
 				Debug.Log ("Start load");
 				yield return mAOLoadScene;
 				Debug.Log ("End load");
