@@ -761,10 +761,9 @@ namespace Selsalin
 			yield return new WaitForSeconds (UnityEngine.Random.Range( 0f, 1f ));
 
 			Vector3 originPosition = fruit.position;
-			Vector3 pointToMove = fruit.position;
 
-			float minPosY = pointToMove.y - cCollectableFruitExtension;
-			float maxPosY = pointToMove.y + cCollectableFruitExtension;
+			float minPosY = originPosition.y - cCollectableFruitExtension;
+			float maxPosY = originPosition.y + cCollectableFruitExtension;
 			float lerpDelta = 0f;
 			float startTime = Time.time;
 			float animationTime = 0.5f;

@@ -32,7 +32,7 @@ namespace Selsalin
 			StateBase state;
 			Type type = typeof(T);
 			if ( mStates.TryGetValue( type, out state ) ) {
-				return ( T ) ( ( object ) state );
+				return ( T ) state;
 			}
 			// The state type needs a public constructor taking the data. It is created once per
 			// type, and later calls return the cached instance.
